@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Coin : MonoBehaviour {
+
+	public int coinNumber;
+	public Transform coinObject;
+}
