@@ -279,10 +279,10 @@ public class TrackManager : MonoBehaviour {
 					int friendDist = friendsDistances[name];
 					
 					// Lines go where a saved distance lies in (lastDistance, distanceTracking]:
-					// with lastDistance 16, a distance of 20 sits 4 units past the piece's spawn
-					// z.
+					// with lastDistance 16, a distance of 20 sits 4 units past the piece's start,
+					// taken where the piece is now, as it has moved while it filled.
 					if(friendDist > lastDistance && friendDist <= distanceTracking) {
-						Vector3 linePos = nextPosition;
+						Vector3 linePos = track.transform.position;
 						linePos.z += friendDist - lastDistance;
 						AddDistanceLine(track, name, linePos);
 					}
