@@ -5,8 +5,9 @@ using System.Linq;
 using UnityEngine;
 
 public class Scene {
-	public const float Left = 160f;
-	public const float Right = 480f;
+	// Where a finger touches the left or the right half of the screen.
+	public static readonly float Left = Screen.width * 0.25f;
+	public static readonly float Right = Screen.width * 0.75f;
 
 	public GameManager game;
 	public TrackManager track;
@@ -42,14 +43,10 @@ public class Scene {
 
 		GameObject line = Prefab("distance line", 0);
 		line.AddComponent<DistanceLine>().scoreText = line.AddComponent<tk2dTextMesh>();
-		// The start line is met in any lane: one small trigger on each.
+		// The start line's trigger reaches the ball in any lane, once.
 		GameObject groundStart = Prefab("ground start", 14);
 		groundStart.AddComponent<StartLineText>().textMesh = groundStart.AddComponent<tk2dTextMesh>();
-		foreach(float x in new float[] { -1f, 0f, 1f }) {
-			Transform lane = Child(groundStart, "start trigger", x, x == 0f ? 0.5f : 0.63f, 0f, 0f);
-			lane.gameObject.layer = 14;
-			lane.gameObject.AddComponent<SphereCollider>().radius = 0.25f;
-		}
+		groundStart.AddComponent<SphereCollider>().radius = 0.75f;
 
 		GameObject deathEffect = Prefab("death effect", 0);
 		deathEffect.AddComponent<ParticleSystem>().duration = 1.5f;

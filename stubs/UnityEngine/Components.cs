@@ -52,10 +52,7 @@ namespace UnityEngine {
 	}
 
 	public class Rigidbody : Component {
-		public Vector3 position {
-			get { return transform.position; }
-			set { transform.position = value; }
-		}
+		public Vector3 position { get { return transform.position; } }
 
 		public void MovePosition(Vector3 target) {
 			transform.position = target;
