@@ -31,7 +31,7 @@ public class Scene {
 		piece.AddComponent<SphereCollider>();
 		// A piece runs 8 units ahead of its position, rows from 7.5 back to 0.5; side lanes are
 		// tilted and raised to where the swinging ball meets them.
-		trackPiece.objectTopLeftPosition = Child(piece, "top left", -1f, 0.5f, 7.5f, 0f);
+		trackPiece.objectTopLeftPosition = Child(piece, "top left", -1f, 0.5f, 7.5f);
 		trackPiece.leftHelperTransform = Child(piece, "left", -1f, 0.63f, 0f, -15f);
 		trackPiece.rightHelperTransform = Child(piece, "right", 1f, 0.63f, 0f, 15f);
 
@@ -39,7 +39,7 @@ public class Scene {
 		spikes.AddComponent<SphereCollider>().radius = 0.3f;
 		GameObject coin = Prefab("coin", 9);
 		coin.AddComponent<SphereCollider>().radius = 0.3f;
-		coin.AddComponent<Coin>().coinObject = Child(coin, "coin turning", 0f, 0f, 0f, 0f);
+		coin.AddComponent<Coin>().coinObject = Child(coin, "coin turning");
 
 		GameObject line = Prefab("distance line", 0);
 		line.AddComponent<DistanceLine>().scoreText = line.AddComponent<tk2dTextMesh>();
@@ -55,9 +55,9 @@ public class Scene {
 
 		List<GameObject> roots = new List<GameObject>();
 		music = Root(roots, "music").AddComponent<MusicManager>();
-		music.gameMusic = Child(music.gameObject, "game music", 0f, 0f, 0f, 0f).gameObject.AddComponent<AudioSource>();
+		music.gameMusic = Child(music.gameObject, "game music").gameObject.AddComponent<AudioSource>();
 		music.gameMusic.clip = Clip("game music");
-		music.menuMusic = Child(music.gameObject, "menu music", 0f, 0f, 0f, 0f).gameObject.AddComponent<AudioSource>();
+		music.menuMusic = Child(music.gameObject, "menu music").gameObject.AddComponent<AudioSource>();
 		music.menuMusic.clip = Clip("menu music");
 
 		game = Root(roots, "game manager").AddComponent<GameManager>();
@@ -69,13 +69,13 @@ public class Scene {
 		// The ball hangs below an anchor that BallContoller tilts 15 degrees to swing it one lane.
 		GameObject anchor = Root(roots, "ball anchor");
 		anchor.transform.position = new Vector3(0f, 4.364f, 0f);
-		GameObject ballObject = Child(anchor, "ball", 0f, -3.864f, 0f, 0f).gameObject;
+		GameObject ballObject = Child(anchor, "ball", 0f, -3.864f).gameObject;
 		ball = ballObject.AddComponent<BallContoller>();
 		ball.sphere = ballObject.AddComponent<SphereCollider>();
 		ballObject.AddComponent<AudioSource>();
 		ball.ballAnchor = anchor.transform;
-		ball.ballBaseTransform = Child(ballObject, "ball base", 0f, 0f, 0f, 0f);
-		ball.ballObjectTransform = Child(ball.ballBaseTransform.gameObject, "ball rolling", 0f, 0f, 0f, 0f);
+		ball.ballBaseTransform = Child(ballObject, "ball base");
+		ball.ballObjectTransform = Child(ball.ballBaseTransform.gameObject, "ball rolling");
 		ball.gameManager = game;
 		ball.trackManager = track;
 		ball.swooshSound = Clip("swoosh");
@@ -108,27 +108,27 @@ public class Scene {
 		menu.gameManager = game;
 		menu.trackManager = track;
 		menu.ballContoller = ball;
-		menu.mainMenu = Child(menu.gameObject, "main menu", 0f, 0f, 0f, 0f).gameObject;
-		menu.gameMenu = Child(menu.gameObject, "game menu", 0f, 0f, 0f, 0f).gameObject;
-		menu.startMenu = Child(menu.gameObject, "start menu", 0f, 0f, 0f, 0f).gameObject;
-		menu.tutorialMenu = Child(menu.gameObject, "tutorial menu", 0f, 0f, 0f, 0f).gameObject;
+		menu.mainMenu = Child(menu.gameObject, "main menu").gameObject;
+		menu.gameMenu = Child(menu.gameObject, "game menu").gameObject;
+		menu.startMenu = Child(menu.gameObject, "start menu").gameObject;
+		menu.tutorialMenu = Child(menu.gameObject, "tutorial menu").gameObject;
 		menu.scoreText = Text(menu.gameMenu, "score");
 		menu.distanceText = Text(menu.gameMenu, "distance");
 		menu.summaryHighScoreText = Text(menu.mainMenu, "high scores");
 		menu.summaryLastScoreText = Text(menu.mainMenu, "last run");
-		GameObject ribbon = Child(menu.gameObject, "ribbon", 0f, 0f, 0f, 0f).gameObject;
+		GameObject ribbon = Child(menu.gameObject, "ribbon").gameObject;
 		menu.highScoreRibbon = ribbon.AddComponent<tk2dSprite>();
 		ribbon.AddComponent<PulseAnim>();
 		menu.buttonClick = Clip("click");
 
-		playButton = Child(menu.gameObject, "play button", 0f, 0f, 0f, 0f).gameObject.AddComponent<tk2dButton>();
+		playButton = Child(menu.gameObject, "play button").gameObject.AddComponent<tk2dButton>();
 		ButtonHelper helper = playButton.gameObject.AddComponent<ButtonHelper>();
 		helper.button = playButton;
 		helper.ballContoller = ball;
 
-		sound = Child(menu.gameObject, "sound button", 0f, 0f, 0f, 0f).gameObject.AddComponent<SoundButton>();
-		sound.soundOnImage = Child(sound.gameObject, "sound on", 0f, 0f, 0f, 0f).gameObject.AddComponent<tk2dSprite>().gameObject;
-		sound.soundOffImage = Child(sound.gameObject, "sound off", 0f, 0f, 0f, 0f).gameObject.AddComponent<tk2dSprite>().gameObject;
+		sound = Child(menu.gameObject, "sound button").gameObject.AddComponent<SoundButton>();
+		sound.soundOnImage = Child(sound.gameObject, "sound on").gameObject.AddComponent<tk2dSprite>().gameObject;
+		sound.soundOffImage = Child(sound.gameObject, "sound off").gameObject.AddComponent<tk2dSprite>().gameObject;
 
 		Root(roots, "ads").AddComponent<AdManager>();
 		Root(roots, "flurry").AddComponent<GRFlurry>();
@@ -157,7 +157,7 @@ public class Scene {
 		return obj;
 	}
 
-	static Transform Child(GameObject parent, string name, float x, float y, float z, float tilt) {
+	static Transform Child(GameObject parent, string name, float x = 0f, float y = 0f, float z = 0f, float tilt = 0f) {
 		Transform child = new GameObject(name).transform;
 		child.parent = parent.transform;
 		child.position = parent.transform.position + new Vector3(x, y, z);
@@ -166,7 +166,7 @@ public class Scene {
 	}
 
 	static tk2dTextMesh Text(GameObject parent, string name) {
-		return Child(parent, name, 0f, 0f, 0f, 0f).gameObject.AddComponent<tk2dTextMesh>();
+		return Child(parent, name).gameObject.AddComponent<tk2dTextMesh>();
 	}
 
 	static AudioClip Clip(string name) {
