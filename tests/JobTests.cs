@@ -42,6 +42,10 @@ public class JobTests : Fresh {
 		return angle > 180f ? angle - 360f : angle;
 	}
 
+	StartLineText StartLine() {
+		return Scene.Live(14).Single().GetComponent<StartLineText>();
+	}
+
 	int Heard(string line, int from = 0) {
 		return Engine.reports.Skip(from).Count(r => r == line);
 	}
@@ -128,7 +132,7 @@ public class JobTests : Fresh {
 		Launch();
 		PlayGame();
 		FramesUntil(() => Heard("sound: start") == 1);
-		StartLineText start = Scene.Live(14).Select(o => o.GetComponent<StartLineText>()).First(t => t != null);
+		StartLineText start = StartLine();
 		Assert.Equal("Good Luck!", start.textMesh.text);
 		Assert.Equal("0m", scene.menu.distanceText.text);
 		scene.Frames(20);
@@ -209,7 +213,7 @@ public class JobTests : Fresh {
 			.Select(o => o.GetComponent<DistanceLine>()).Where(l => l != null).ToArray();
 		FramesUntil(() => lines().Any(), 400);
 		Assert.Equal(new[] { "You", "Ann", "Bo", "Cy", "Di" }, lines().Select(l => l.scoreText.text));
-		StartLineText start = Scene.Live(14).Select(o => o.GetComponent<StartLineText>()).First(t => t != null);
+		StartLineText start = StartLine();
 		Assert.Equal(10f, lines()[0].transform.position.z - start.transform.position.z, 2);
 	}
 

@@ -57,8 +57,9 @@ public static class ChartboostAndroid {
 	}
 
 	public static bool hasCachedInterstitial(string location) {
-		Prime31.Service.Report("chartboost", "has interstitial " + location + ": " + cached.Contains(location));
-		return cached.Contains(location);
+		bool has = cached.Contains(location);
+		Prime31.Service.Report("chartboost", "has interstitial " + location + ": " + has);
+		return has;
 	}
 
 	public static void showInterstitial(string location) {
