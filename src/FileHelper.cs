@@ -6,8 +6,6 @@ public class FileHelper
 	
 	private string fileName;
 	
-	private string hashedFileName;
-	
 	private string filePath;
 	
 	/// <summary>
@@ -16,12 +14,11 @@ public class FileHelper
 	public FileHelper(string fileName, string path = null)
 	{
 		this.fileName = fileName;
-		hashedFileName = fileName;
 		
 		if (path == null) {
-			filePath = GetFilePath () + "/" + hashedFileName;
+			filePath = GetFilePath () + "/" + fileName;
 		} else {
-			filePath = path + "/" + hashedFileName;
+			filePath = path + "/" + fileName;
 		}
 	}
 	private string GetFilePath (){
@@ -70,6 +67,6 @@ public class FileHelper
 	
 	public void Delete()
 	{
-		File.Delete (filePath);;
+		File.Delete (filePath);
 	}
 }
