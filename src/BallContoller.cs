@@ -73,7 +73,7 @@ public class BallContoller : MonoBehaviour {
 	public void Reset(){
 		sinceLastSwoosh = 0f;
 		ballAnchor.rotation = centerRotation;
-		ballBaseTransform.localScale = new Vector3(1f,1f,1f); 
+		ballBaseTransform.localScale = Vector3.one; 
 		touchBegin = -1;
 	}
 
