@@ -8,7 +8,7 @@ public class LeaderBoardService : MonoBehaviour {
 	public TrackManager trackManager;
 
 	void Awake (){
-		GameObject temp = new GameObject ();
+		new GameObject ();
 	}
 
 	void Start () {

@@ -53,8 +53,7 @@ public class ObfuscatedPrefs {
 		int obfuscatedValue = PlayerPrefs.GetInt(hashedKey);
 		// A missing unlock key reads as 0, leaving the stored number unchanged.
 		int unlockKey = PlayerPrefs.GetInt(GRHash.GetHash(key + "_zK"));
-		int value = obfuscatedValue ^ unlockKey;		
-		return value;
+		return obfuscatedValue ^ unlockKey;
 	}
 	
 	public static void SetInt(string key, int val) {

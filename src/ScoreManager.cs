@@ -7,8 +7,7 @@ public static class ScoreManager {
 	
 	public static int GetHighCoins()
 	{
-		int highCoins = ObfuscatedPrefs.GetInt(HIGHCOINS_KEY, 0);
-		return highCoins;
+		return ObfuscatedPrefs.GetInt(HIGHCOINS_KEY, 0);
 	}
 	
 	public static bool SetHighCoins(int newCoins)
@@ -36,8 +35,7 @@ public static class ScoreManager {
 	
 	public static int GetHighDistance()
 	{
-		int highDist = ObfuscatedPrefs.GetInt(HIGHDIST_KEY, 0);
-		return highDist;
+		return ObfuscatedPrefs.GetInt(HIGHDIST_KEY, 0);
 	}
 	
 	public static bool SetHighDistance(int newDistance)
