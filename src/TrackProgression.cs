@@ -23,19 +23,19 @@ public class TrackProgression
 		hardLevels = new List<int[]>();
 		insaneLevels = new List<int[]>();
 		
-		LoadLevelsIntoDict("trackeasy", easyLevels);
-		LoadLevelsIntoDict("trackmid", midLevels);
-		LoadLevelsIntoDict("trackhard", hardLevels);
-		LoadLevelsIntoDict("trackinsane", insaneLevels);
+		LoadLevelsIntoList("trackeasy", easyLevels);
+		LoadLevelsIntoList("trackmid", midLevels);
+		LoadLevelsIntoList("trackhard", hardLevels);
+		LoadLevelsIntoList("trackinsane", insaneLevels);
 	}
 	
 	/// <summary>
 	/// Each resource is a JSON object whose values are comma-separated integers; keys are ignored.
 	/// A non-numeric item throws in Convert.ToInt32.
 	/// </summary>
-	void LoadLevelsIntoDict(string levels, List<int[]> list)
+	void LoadLevelsIntoList(string resourceName, List<int[]> list)
 	{
-		TextAsset txtFile = Resources.Load(levels, typeof(TextAsset)) as TextAsset;
+		TextAsset txtFile = Resources.Load(resourceName, typeof(TextAsset)) as TextAsset;
 		var dict = Json.Deserialize(txtFile.text) as Dictionary<string, object>;
 		foreach (string key in dict.Keys) {
 			string[] items = dict[key].ToString().Split(',');
